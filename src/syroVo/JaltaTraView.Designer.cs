@@ -54,7 +54,7 @@ namespace syroVo
             this.Margin = new System.Windows.Forms.Padding(2, 2, 2, 2);
             this.Name = "JaltaTraView";
             this.Text = "CAD#11835#JaltaTra Plugin";
-            this.FormClosing += new System.Windows.Forms.FormClosingEventHandler(this.wJaltaTraView_FormClosing);
+            this.FormClosing += new System.Windows.Forms.FormClosingEventHandler(this.JaltaTraView_FormClosing);
             this.ResumeLayout(false);
             this.Icon = AppInterface.Properties.Resources.JaltaTra_Icon;
         }

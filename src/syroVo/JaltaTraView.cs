@@ -181,7 +181,7 @@ namespace syroVo
         /// <summary>
         /// A false result from SaveOnExit cancels closing, and the form stays open.
         /// </summary>
-        private void wJaltaTraView_FormClosing(object sender, FormClosingEventArgs e)
+        private void JaltaTraView_FormClosing(object sender, FormClosingEventArgs e)
         {
             if (dlgJaltaTra.SaveOnExit(true) == false)
             {
