@@ -173,7 +173,7 @@ namespace syroVo
             dlgJaltaTra.Initialize();
             // Replaces the designer title with translated text (group 0, id 11835), with "JaltaTra
             // Plugin" as the fallback.
-            Text = CutilDotNet.Translation.TrtMsg.Get((CutilDotNet.Translation.TrtMsg.Group)0, 11835, "JaltaTra Plugin");
+            Text = TrtMsg.Get((TrtMsg.Group)0, 11835, "JaltaTra Plugin");
             model_ = model;
             model_.SetView(this);
         }
