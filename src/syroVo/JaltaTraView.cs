@@ -143,10 +143,10 @@ namespace syroVo
             args.AddParam(new DotNetCallbackArgsParamString("CreateComponentCache", ""));
             args.AddParam(new DotNetCallbackArgsParamStringList("Components", ifcGuids));
             handler(view_, args);
-            DotNetCallbackArgsParamStringDictionary component_cache = args.GetStringMapParamByName("ComponentCache");
-            if (component_cache != null)
+            DotNetCallbackArgsParamStringDictionary componentCacheParam = args.GetStringMapParamByName("ComponentCache");
+            if (componentCacheParam != null)
             {
-               componentCache_ = component_cache.Value;
+               componentCache_ = componentCacheParam.Value;
             }
             return args.Handled && componentCache_.Count > 0;
          }
