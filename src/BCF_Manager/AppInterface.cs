@@ -154,9 +154,9 @@ namespace BCF_Manager
       {
          return new Point3D(point.X, point.Y, point.Z);
       }
-      static public implicit operator Point3DF(Point3D vector)
+      static public implicit operator Point3DF(Point3D point)
       {
-         return new Point3DF(vector.x, vector.y, vector.z);
+         return new Point3DF(point.x, point.y, point.z);
       }
    }
    public class Vector3D
